@@ -1,0 +1,16 @@
+namespace FWupdater.Model
+{
+    class UpdateResult
+    {
+        public int PreviousVersion { get; set; }
+
+        public int CurrentVersion { get; set; }
+
+        /// <summary>
+        /// Set by the update routine; the name is kept as it stands.
+        /// </summary>
+        public bool Recconected { get; set; }
+
+        public Error Error { get; set; }
+    }
+}

@@ -76,6 +76,14 @@ public class LibFWupdater
     [return: MarshalAs(UnmanagedType.U1)]
     public static extern bool IsWirelessController(int handle);
 
+    [DllImport("libFWupdater")]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool IsDualSenseWirelessController(int handle);
+
+    [DllImport("libFWupdater")]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static extern bool IsDualSenseEdgeWirelessController(int handle);
+
     [DllImport("libFWupdater", EntryPoint = "SetLightBarColor")]
     public static extern int SetLightBarColor(int handle, byte r, byte g, byte b);
 

@@ -75,9 +75,11 @@ namespace FWupdater.Model
                 try
                 {
                     Online = true;
-                    var stream = client.OpenRead(uri);
-                    var ser = new DataContractJsonSerializer(typeof(AppInfo));
-                    AppInfo = (AppInfo)ser.ReadObject(stream);
+                    using(var stream = client.OpenRead(uri))
+                    {
+                        var ser = new DataContractJsonSerializer(typeof(AppInfo));
+                        AppInfo = (AppInfo)ser.ReadObject(stream);
+                    }
 
                     if(Version.Parse(AppInfo.ApplicationLatestVersion) > Version.Parse(AppVersion))
                     {
@@ -102,11 +104,12 @@ namespace FWupdater.Model
             if(Online && Convert.ToUInt16(AppInfo.FwUpdate0004LatestVersion, 16) > FwVersion)
             {
                 _DownloadFwBinary();
+                Error = null;
                 _LoadLocalFwBinary();   // 再読み込み
             }
 
             // アプリケーションに同梱のFWバイナリと, ダウンロードしたFWバイナリが共に読み込めなかった場合
-            if(FwVersion == 0)
+            if(FwVersion == 0 && Error == null)
             {
                 Error = new Error(Error.ErrorDictionary[AppErrorCode.FW_BINARY_NOT_FOUND], (string)Application.Current.Resources["msgid_error_generic"], true);
             }
@@ -117,6 +120,7 @@ namespace FWupdater.Model
             var uri = new Uri(Const.CDN_ROOT + Const.FWUPDATE0004_DIR + AppInfo.FwUpdate0004LatestVersion + "/" + Const.FWUPDATE0004_BIN);
 
             string path = Const.CONTROLLER_FW_BIN_DIST;
+            string downloadPath = path + ".download";
 
             if(!Directory.Exists(Path.GetDirectoryName(path)))
             {
@@ -128,7 +132,9 @@ namespace FWupdater.Model
             {
                 try
                 {
-                    client.DownloadFile(uri, path);
+                    client.DownloadFile(uri, downloadPath);
+                    File.Copy(downloadPath, path, true);
+                    File.Delete(downloadPath);
                 }
                 catch(Exception)
                 {
@@ -155,6 +161,7 @@ namespace FWupdater.Model
                             {
                                 Error = new Error(Error.ErrorDictionary[AppErrorCode.FW_BINARY_INVALID_SIZE], (string)Application.Current.Resources["msgid_error_generic"], true);
                                 FwVersion = 0;
+                                return;
                             }
 
                             ushort hi = (ushort)(FwImage[0x79] << 8);

@@ -100,7 +100,7 @@ namespace FWupdater.Model
 
         private void _webClient_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            Progress = (int)((float)e.BytesReceived / e.TotalBytesToReceive * 100);
+            Progress = e.ProgressPercentage;
             _timeout = TIMEOUT_SEC;
         }
 

@@ -36,7 +36,7 @@ namespace FWupdater.Model
             private set => RaisePropertyChanged(ref _name, value);
         }
 
-        public ushort _fwVersion;
+        private ushort _fwVersion;
         public ushort FwVersion
         {
             get => _fwVersion;
@@ -131,7 +131,7 @@ namespace FWupdater.Model
 
             UpdateProgress = 100f;
 
-            _VeryUpdateImage();
+            _VerifyUpdateImage();
             if(_updateResult.Error != null)
             {
                 return _updateResult;
@@ -186,7 +186,7 @@ namespace FWupdater.Model
             }
         }
 
-        private void _VeryUpdateImage()
+        private void _VerifyUpdateImage()
         {
             var ret = LibFWupdater.VerifyUpdateImage(Handle);
             if(ret != 0)

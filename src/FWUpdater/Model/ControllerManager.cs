@@ -38,14 +38,14 @@ namespace FWupdater.Model
         private void _Update()
         {
             int cnt = 0;
-            int tmp = -1;
+            int connectedHandle = -1;
 
             for(int i = 0; i < 4; i++)
             {
                 if(LibFWupdater.IsConnected(_handles[i]))
                 {
                     cnt++;
-                    tmp = _handles[i];
+                    connectedHandle = _handles[i];
                 }
             }
 
@@ -54,7 +54,7 @@ namespace FWupdater.Model
             {
                 if(cnt == 1)
                 {
-                    TargetController.UpdateInfo(tmp);
+                    TargetController.UpdateInfo(connectedHandle);
                 }
                 else if(TargetController.Handle != -1)
                 {

@@ -70,7 +70,7 @@ namespace FWupdater.Model
 
         public bool Pause { get; set; }
 
-        private byte[] _btAddress = new byte[6];
+        private byte[] _btAddress = new byte[Const.BTADDRESS_SIZE];
 
         public void UpdateInfo(int handle)
         {
@@ -95,7 +95,7 @@ namespace FWupdater.Model
                 FwVersion = 0;
                 BatteryLevel = 0;
                 Charged = false;
-                _btAddress = Enumerable.Repeat((byte)0, 6).ToArray();
+                _btAddress = Enumerable.Repeat((byte)0, Const.BTADDRESS_SIZE).ToArray();
             }
         }
 

@@ -165,7 +165,7 @@ namespace FWupdater.Model
                             }
 
                             ushort hi = (ushort)(FwImage[0x79] << 8);
-                            ushort lo = (ushort)(FwImage[0x78]);
+                            ushort lo = FwImage[0x78];
                             FwVersion = (ushort)(hi + lo);
 
                         }

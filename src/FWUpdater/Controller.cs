@@ -44,7 +44,7 @@ namespace FWupdater.Model
         }
         public string FwVersionString
         {
-            get => "" + FwVersion.ToString("X4");
+            get => FwVersion.ToString("X4");
         }
 
         private int _batteryLevel;

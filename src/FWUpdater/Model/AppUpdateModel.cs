@@ -154,10 +154,8 @@ namespace FWupdater.Model
             {
                 await Task.Delay(1000);  // Wait run async
 
-                var path = Const.INSTALLER_DIST;
-
                 Process p = new Process();
-                p.StartInfo.FileName = path;
+                p.StartInfo.FileName = Const.INSTALLER_DIST;
                 p.EnableRaisingEvents = true;
 
                 try

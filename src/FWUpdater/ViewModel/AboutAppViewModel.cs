@@ -24,11 +24,9 @@ namespace FWupdater.ViewModel
         /// </summary>
         private void _OpenEula()
         {
-            string url = Const.EULA_LINK;
-
-            ProcessStartInfo info = new ProcessStartInfo(url);
+            ProcessStartInfo info = new ProcessStartInfo(Const.EULA_LINK);
             info.UseShellExecute = true;
-            Process proc = Process.Start(info);
+            Process.Start(info);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace FWupdater.Model
         public int CurrentVersion { get; set; }
 
         /// <summary>
-        /// Set by the update routine; the name is kept as it stands.
+        /// Set by the update routine when the same controller reconnects.
         /// </summary>
         public bool Recconected { get; set; }
 
